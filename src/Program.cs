@@ -231,6 +231,7 @@ namespace Core
         internal static void Main(string[] array_ARGUMENT__SYMBOL)
         {
             var program = new Program(array_ARGUMENT__SYMBOL);
+            program.Run();
         }
     }
 }
