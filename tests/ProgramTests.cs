@@ -1,5 +1,7 @@
 #region
 
+using System;
+using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -8,37 +10,84 @@ using Xunit;
 namespace Core.Tests
 {
     /// <summary>
-    /// One test a job of ../shared/jobs.md, on the two runs of ProgramRunsFixture.
+    /// Runs the published Program.exe as a user does: in a terminal made by script, with a new
+    /// home holding Desktop/, and stubs/ first on PATH. Each run waits about 10 s, since nothing
+    /// answers the terminal's cursor-position query. The first run, key X, is shared.
     /// </summary>
-    public class ProgramTests : IClassFixture<ProgramRunsFixture>
+    public class ProgramTests
     {
-        internal ProgramRunsFixture ProgramRuns;
+        internal static string RepositoryFolderPath =
+            Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../.."));
 
-        public ProgramTests(ProgramRunsFixture programRuns)
+        internal static string PublishedExecutablePath =
+            Path.Combine(RepositoryFolderPath, "publish", "Program.exe");
+
+        internal static string FirstRunDesktopFolderPath = CreateDesktop();
+
+        internal static string FirstRunScreen =
+            RunInTerminal(PublishedExecutablePath, FirstRunDesktopFolderPath, "x");
+
+        /// <summary>
+        /// One desktop folder holds a file of the program's name, another only other names.
+        /// </summary>
+        internal static string CreateDesktop()
         {
-            this.ProgramRuns = programRuns;
+            var desktopFolderPath = Path.Combine(
+                Directory.CreateTempSubdirectory("program-tests").FullName,
+                "Desktop");
+            Directory.CreateDirectory(Path.Combine(desktopFolderPath, "Other"));
+            Directory.CreateDirectory(Path.Combine(desktopFolderPath, "Keep"));
+            File.WriteAllText(Path.Combine(desktopFolderPath, "Other", "Program.cfg"), "");
+            File.WriteAllText(Path.Combine(desktopFolderPath, "Keep", "Other.cfg"), "");
+            return desktopFolderPath;
+        }
+
+        /// <summary>
+        /// Returns what the run wrote to its terminal; StartupHook adds the record at exit.
+        /// </summary>
+        internal static string RunInTerminal(
+            string executablePath,
+            string desktopFolderPath,
+            string key)
+        {
+            var processStartInfo = new ProcessStartInfo(
+                "script", ["-qec", executablePath, "/dev/null"]);
+            processStartInfo.RedirectStandardInput = true;
+            processStartInfo.RedirectStandardOutput = true;
+            processStartInfo.Environment["HOME"] = Path.GetDirectoryName(desktopFolderPath);
+            processStartInfo.Environment["TERM"] = "xterm";
+            processStartInfo.Environment["PATH"] =
+                Path.Combine(RepositoryFolderPath, "stubs") + Path.PathSeparator +
+                Environment.GetEnvironmentVariable("PATH");
+            processStartInfo.Environment["EXPLORER_LOG"] =
+                Path.Combine(desktopFolderPath, "../explorer.log");
+            processStartInfo.Environment["DOTNET_STARTUP_HOOKS"] =
+                typeof(StartupHook).Assembly.Location;
+
+            using (var process = Process.Start(processStartInfo))
+            {
+                process.StandardInput.Write(key);
+                process.StandardInput.Close();
+                return process.StandardOutput.ReadToEnd();
+            }
         }
 
         [Fact]
         public void StartStylesAndClearsConsoleThenPrintsAsd()
         {
-            var screen = this.ProgramRuns.FirstRunScreen;
-
-            Assert.Contains("\u001b[44m", screen);
-            Assert.Contains("\u001b[33m", screen);
-            Assert.Contains("\u001b[2J", screen);
-            Assert.Contains("\r\n\tasd\r\n", screen);
+            Assert.Contains("\u001b[44m", FirstRunScreen);
+            Assert.Contains("\u001b[33m", FirstRunScreen);
+            Assert.Contains("\u001b[2J", FirstRunScreen);
+            Assert.Contains("\r\n\tasd\r\n", FirstRunScreen);
         }
 
         [Fact]
-        public void FirstRunCopiesItselfAndOpensExplorerOnDesktopOnce()
+        public void FirstRunCopiesItselfAndOpensExplorerOnDesktop()
         {
-            var explorerLine =
-                $"explorer {this.ProgramRuns.DesktopFolderPath}\n";
-
-            Assert.True(this.ProgramRuns.DesktopCopyExistsAfterFirstRun);
-            Assert.Equal(explorerLine, this.ProgramRuns.ExplorerLogAfterFirstRun);
-            Assert.Equal(explorerLine, File.ReadAllText(this.ProgramRuns.ExplorerLogPath));
+            Assert.True(File.Exists(Path.Combine(FirstRunDesktopFolderPath, "Program.exe")));
+            Assert.Equal(
+                $"explorer {FirstRunDesktopFolderPath}\n",
+                File.ReadAllText(Path.Combine(FirstRunDesktopFolderPath, "../explorer.log")));
         }
 
         [Fact]
@@ -46,39 +95,47 @@ namespace Core.Tests
         {
             Assert.Equal(
                 "\n\to META\n\n\to Program.exe\n\n\tx KEEP",
-                this.ProgramRuns.NoteAfterFirstRun);
+                File.ReadAllText(
+                    Path.Combine(FirstRunDesktopFolderPath, "Program", "Program.txt")));
         }
 
         [Fact]
-        public void PromptWaitsForKeyAndOnlyFFlushesSameNamedFolders()
+        public void PromptWaitsForKeyAndKeyOtherThanFDeletesNothing()
         {
-            var desktopFolderPath = this.ProgramRuns.DesktopFolderPath;
-
-            Assert.Contains("\r\n\tPrompt:\r\n", this.ProgramRuns.FirstRunScreen);
-            Assert.Contains("\u001b[7;17H", this.ProgramRuns.FirstRunScreen);
-            Assert.True(this.ProgramRuns.SameNamedFolderExistsAfterFirstRun);
-            Assert.False(Directory.Exists(Path.Combine(desktopFolderPath, "Program")));
-            Assert.False(Directory.Exists(Path.Combine(desktopFolderPath, "Other")));
-            Assert.True(Directory.Exists(Path.Combine(desktopFolderPath, "Keep")));
-            Assert.True(File.Exists(Path.Combine(desktopFolderPath, "Program.exe")));
+            Assert.Contains("\r\n\tPrompt:\r\n", FirstRunScreen);
+            Assert.Contains("\u001b[7;17H", FirstRunScreen);
+            Assert.True(Directory.Exists(Path.Combine(FirstRunDesktopFolderPath, "Other")));
         }
 
         [Fact]
         public void RunRecordsPathsAndRegistersInstance()
         {
-            var desktopFolderPath = this.ProgramRuns.DesktopFolderPath;
-            var directoryPath = Path.Combine(desktopFolderPath, "Program");
-            var screen = this.ProgramRuns.FirstRunScreen;
+            var directoryPath = Path.Combine(FirstRunDesktopFolderPath, "Program");
 
-            Assert.Contains($"record Desktop={desktopFolderPath}\r\n", screen);
             Assert.Contains(
-                $"record Filename={Path.Combine(desktopFolderPath, "Program.exe")}\r\n",
-                screen);
-            Assert.Contains($"record Directory={directoryPath}\r\n", screen);
-            Assert.Contains($"record DirectoryInfo={directoryPath}\r\n", screen);
-            Assert.Contains(
-                $"record FileStream={Path.Combine(directoryPath, "Program.txt")}\r\n",
-                screen);
+                string.Join("\r\n",
+                    $"record Desktop={FirstRunDesktopFolderPath}",
+                    $"record Filename={directoryPath}.exe",
+                    $"record Directory={directoryPath}",
+                    $"record DirectoryInfo={directoryPath}",
+                    $"record FileStream={directoryPath}/Program.txt"),
+                FirstRunScreen);
+        }
+
+        [Fact]
+        public void DesktopCopySkipsInstallAndFFlushesSameNamedFolders()
+        {
+            var desktopFolderPath = CreateDesktop();
+            var desktopCopyPath = Path.Combine(desktopFolderPath, "Program.exe");
+            File.Copy(PublishedExecutablePath, desktopCopyPath);
+
+            RunInTerminal(desktopCopyPath, desktopFolderPath, "f");
+
+            Assert.False(File.Exists(Path.Combine(desktopFolderPath, "../explorer.log")));
+            Assert.False(Directory.Exists(Path.Combine(desktopFolderPath, "Program")));
+            Assert.False(Directory.Exists(Path.Combine(desktopFolderPath, "Other")));
+            Assert.True(Directory.Exists(Path.Combine(desktopFolderPath, "Keep")));
+            Assert.True(File.Exists(desktopCopyPath));
         }
     }
 }

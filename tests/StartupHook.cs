@@ -7,8 +7,8 @@ using System.Reflection;
 #endregion
 
 /// <summary>
-/// Loaded into Program.exe through DOTNET_STARTUP_HOOKS by the tests: the record that Run()
-/// registers lives only in memory, so at exit this prints it to the terminal.
+/// Loaded into Program.exe through DOTNET_STARTUP_HOOKS by the tests: at exit it prints the
+/// record of the instance that Run() registered, which lives only in memory.
 /// </summary>
 internal class StartupHook
 {
@@ -16,16 +16,13 @@ internal class StartupHook
     {
         AppDomain.CurrentDomain.ProcessExit += (sender, eventArgs) =>
         {
+            var flags = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
             var programType = Type.GetType("Core.Program, Program");
-            var runningInstance = programType
-                .GetField("RunningInstance", BindingFlags.NonPublic | BindingFlags.Static)
-                .GetValue(null);
             var environmentStructure = programType
-                .GetField("EnvironmentStructure", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(runningInstance);
+                .GetField("EnvironmentStructure", flags)
+                .GetValue(programType.GetField("RunningInstance", flags).GetValue(null));
 
-            foreach (var field in environmentStructure.GetType().GetFields(
-                BindingFlags.NonPublic | BindingFlags.Instance))
+            foreach (var field in environmentStructure.GetType().GetFields(flags))
             {
                 var value = field.GetValue(environmentStructure);
                 Console.Out.WriteLine(
