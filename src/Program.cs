@@ -228,9 +228,9 @@ namespace Core
 
         internal static Program RunningInstance;
 
-        internal static void Main(string[] array_ARGUMENT__SYMBOL)
+        internal static void Main(string[] argumentArray)
         {
-            var program = new Program(array_ARGUMENT__SYMBOL);
+            var program = new Program(argumentArray);
             program.Run();
         }
     }
