@@ -3,7 +3,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using Process = System.Diagnostics.Process;
 
 #endregion
 
