@@ -82,7 +82,7 @@ namespace Core
                     process.StartInfo = processStartInfo;
                     using (process)
                     {
-                        var proccess_Start = process.Start();
+                        process.Start();
                         process.Close();
                         process.Dispose();
                     }
